@@ -62,9 +62,7 @@ namespace LORVIVIO.TechArt.Tools.TaskProcessor
             try
             {
                 Task task;
-                // The suffix test is case-sensitive, so a path ending in ".XML" is treated as
-                // encoded data and passed to Decode instead.
-                if (TaskOption.EndsWith(".xml"))
+                if (TaskOption.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))
                 {
                     LogFactory.ApplicationLog.Message("Processing task xml file");
                     task = TaskSerializer.DeserializeFromXmlFile(TaskOption);
