@@ -26,9 +26,10 @@ namespace LORVIVIO.Editor.Controls
             string[] args = Environment.GetCommandLineArgs();
             for (int i = 1; i < args.Length - 1; ++i)
             {
-                if (args[i].StartsWith("-") && RegisteredArgs.Contains(args[i].TrimStart('-')))
+                string name = args[i].TrimStart('-');
+                if (name != args[i] && RegisteredArgs.Contains(name))
                 {
-                    CommandOptions[args[i].TrimStart('-')] = args[++i];
+                    CommandOptions[name] = args[++i];
                 }
             }
             return ConsoleMain();
