@@ -111,7 +111,7 @@ namespace LORVIVIO.TechArt.Tools.TaskProcessor
                 message.To.Add(new MailAddress("techart.support@studio.example"));
                 config.SendMessageFromStudioBuilder(message);
 
-                return 0;
+                return 1;
             }
         }
 

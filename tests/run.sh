@@ -31,7 +31,7 @@ run "$(base64 -w0 $t/Export.XML)"
 check "base64 text" 0 "Processing task encoded data" hello
 for text in not-a-task "$(echo '<x/>' | base64)"; do
   run "$text"
-  check "no task: $text" 0 "Error: Failed to decode the task"
+  check "no task: $text" 1 "Error: Failed to decode the task"
 done
 out=$(sed -n '/MESSAGE FOLLOWS/,$p' $t/mail | sort | uniq -c | sed 's/^ *//') rc=0
 check "error mails" 0 "2 From: studio.builder@studio.example" \
